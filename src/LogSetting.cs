@@ -1,0 +1,12 @@
+using Microsoft.Practices.EnterpriseLibrary.Logging.Configuration;
+
+namespace Core.Logging
+{
+    public class LogSetting: LoggingSettings
+    {
+        public LogSetting()
+        {
+
+        }
+    }
+}
