@@ -28,6 +28,11 @@ namespace Core.Logging
             if (data is LogEntry)
             {
                 LogEntry entry = (LogEntry)data;
+                using (var db = new LogEntities(_dBConnectionName))
+                {
+                    db.Traces.Add(new Traces { Message = entry.Message });
+                    db.SaveChanges();
+                }
             }
 
         }
@@ -39,7 +44,7 @@ namespace Core.Logging
                 .TraceListeners;
 
             LogWriter logWriter = new LogWriterFactory(configurationSource).Create();
-            Logger.SetLogWriter(logWriter, true);
+            Logger.SetLogWriter(logWriter, false);
 
             if (traceListenerSettings.Count == 0)
             {
@@ -60,6 +65,7 @@ namespace Core.Logging
 
         public override void WriteLine(string message)
         {
+            Write(message + Environment.NewLine);
         }
 
         protected override void Dispose(bool disposing)

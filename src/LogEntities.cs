@@ -10,6 +10,11 @@ namespace Core.Logging
         {
         }
 
+        public LogEntities(string nameOrConnectionString)
+            : base(nameOrConnectionString)
+        {
+        }
+
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
             throw new UnintentionalCodeFirstException();

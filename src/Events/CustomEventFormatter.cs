@@ -23,7 +23,7 @@ namespace Core.Logging.Events
             writer.Write("\"ProviderId\" : \"{0}\",", eventEntry.ProviderId);
             writer.Write("\"ProviderName\" : \"{0}\",", eventEntry.Schema.ProviderName);
             writer.Write("\"EventId\" : {0},", eventEntry.EventId);
-            writer.Write("\"EventKeywords\" : {0},", eventEntry.Schema.Keywords);
+            writer.Write("\"EventKeywords\" : {0},", (long)eventEntry.Schema.Keywords);
             writer.Write("\"Level\" : \"{0}\",", eventEntry.Schema.Level);
             writer.Write("\"Opcode\" : \"{0}\",", eventEntry.Schema.Opcode);
             writer.Write("\"Task\" : \"{0}\",", eventEntry.Schema.Task);

@@ -1,0 +1,1 @@
+CREATE TABLE IF NOT EXISTS Traces (Id integer PRIMARY KEY AUTOINCREMENT, Message text);

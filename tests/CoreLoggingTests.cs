@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Text.Json;
+using Core.Logging.Events;
+using Xunit;
+
+namespace Core.Logging.Tests
+{
+    public class CoreLoggingTests
+    {
+        [SkippableFact]
+        public void TraceDataStoresTheEntry()
+        {
+            Skip.IfNot(RuntimeInformation.ProcessArchitecture == Architecture.X64, "SQLite runs on x64 only");
+            var message = Guid.NewGuid().ToString();
+            Example.Main(new[] { message });
+            using var db = new LogEntities("LogEntities");
+            Assert.Equal(message, db.Traces.OrderByDescending(t => t.Id).First().Message);
+        }
+
+        [Fact]
+        public void WriteAppendsToTheCustomLog()
+        {
+            File.Delete("trace.log_custom.log");
+            var logger = new CoreLogger();
+            logger.Write("a");
+            logger.Write("b");
+            logger.WriteLine("c");
+            Assert.Equal("abc" + Environment.NewLine, File.ReadAllText("trace.log_custom.log", Encoding.Unicode));
+        }
+
+        [Fact]
+        public void FormatterWritesJson()
+        {
+            var writer = new StringWriter();
+            new CustomEventFormatter("Instance").WriteEvent(Example.Event("ann"), writer);
+            var json = JsonDocument.Parse(writer.ToString()).RootElement;
+            Assert.Equal("Development", json.GetProperty("Environment").GetString());
+            Assert.Equal("Instance", json.GetProperty("InstanceName").GetString());
+            Assert.Equal(1, json.GetProperty("EventId").GetInt32());
+            Assert.Equal("ann", json.GetProperty("message").GetString());
+        }
+    }
+}
