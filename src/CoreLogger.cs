@@ -54,7 +54,7 @@ namespace Core.Logging
             TraceListenerData listener = traceListenerSettings.Get(0);
             if (listener is RollingFlatFileTraceListenerData)
             {
-                System.IO.FileStream fs = System.IO.File.Open(((RollingFlatFileTraceListenerData)listener).FileName + "_custom.log", System.IO.FileMode.Append);
+                using System.IO.FileStream fs = System.IO.File.Open(((RollingFlatFileTraceListenerData)listener).FileName + "_custom.log", System.IO.FileMode.Append);
                 byte[] info = new byte[message.Length * sizeof(char)];
                 System.Buffer.BlockCopy(message.ToCharArray(), 0, info, 0, info.Length);
                 fs.Write(info, 0, info.Count());

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.Json;
@@ -16,7 +13,7 @@ namespace Core.Logging.Tests
         {
             Skip.IfNot(RuntimeInformation.ProcessArchitecture == Architecture.X64, "SQLite runs on x64 only");
             var message = Guid.NewGuid().ToString();
-            Example.Main(new[] { message });
+            Example.Main([message]);
             using var db = new LogEntities("LogEntities");
             Assert.Equal(message, db.Traces.OrderByDescending(t => t.Id).First().Message);
         }
@@ -36,12 +33,13 @@ namespace Core.Logging.Tests
         public void FormatterWritesJson()
         {
             var writer = new StringWriter();
-            new CustomEventFormatter("Instance").WriteEvent(Example.Event("ann"), writer);
+            new CustomEventFormatter("Instance").WriteEvent(Example.Event("\"\\\n") with { Timestamp = DateTimeOffset.Parse("2000-01-01T02:00+02:00") }, writer);
             var json = JsonDocument.Parse(writer.ToString()).RootElement;
             Assert.Equal("Development", json.GetProperty("Environment").GetString());
             Assert.Equal("Instance", json.GetProperty("InstanceName").GetString());
             Assert.Equal(1, json.GetProperty("EventId").GetInt32());
-            Assert.Equal("ann", json.GetProperty("message").GetString());
+            Assert.Contains("\"2000-01-01T00:00:00.000Z\"", writer.ToString());
+            Assert.Equal("\"\\\n", json.GetProperty("message").GetString());
         }
     }
 }

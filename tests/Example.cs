@@ -1,9 +1,7 @@
-using System;
 using System.Data.Common;
 using System.Data.SQLite;
 using System.Diagnostics;
 using System.Diagnostics.Tracing;
-using System.IO;
 using Core.Logging.Events;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
@@ -15,7 +13,6 @@ namespace Core.Logging.Tests
 {
     public static class Example
     {
-        // The host's part, then each message to the listener.
         public static void Main(string[] args)
         {
             DbProviderFactories.RegisterFactory("System.Data.SQLite", SQLiteFactory.Instance);
@@ -32,7 +29,7 @@ namespace Core.Logging.Tests
             }
         }
 
-        public static EventEntry Event(string message) => new(Guid.NewGuid(), 1, message, new[] { message }, DateTimeOffset.Now, Guid.Empty, Guid.Empty,
+        public static EventEntry Event(string message) => new(Guid.NewGuid(), 1, message, [message], DateTimeOffset.Now, Guid.Empty, Guid.Empty,
             new EventSchema("Example", EventKeywords.None, EventLevel.Informational, EventOpcode.Info, EventTask.None, 0, new[] { "message" }),
             Environment.ProcessId, Environment.CurrentManagedThreadId);
     }

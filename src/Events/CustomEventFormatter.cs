@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Text.Json;
 using Microsoft.Practices.EnterpriseLibrary.SemanticLogging;
 using Microsoft.Practices.EnterpriseLibrary.SemanticLogging.Formatters;
 using Microsoft.Practices.EnterpriseLibrary.SemanticLogging.Utility;
@@ -28,9 +29,9 @@ namespace Core.Logging.Events
             writer.Write("\"Opcode\" : \"{0}\",", eventEntry.Schema.Opcode);
             writer.Write("\"Task\" : \"{0}\",", eventEntry.Schema.Task);
             writer.Write("\"Timestamp\" : \"{0}\",", eventEntry.GetFormattedTimestamp("yyyy/M/dd"));
-            writer.Write("\"@timestamp\" : \"{0}\",", eventEntry.GetFormattedTimestamp("yyyy-MM-ddTHH:mm:ss.000Z"));
+            writer.Write("\"@timestamp\" : \"{0:s}.000Z\",", eventEntry.Timestamp.UtcDateTime);
             writer.Write("\"Version\" : {0},", eventEntry.Schema.Version);
-            writer.Write("\"FormattedMessage\" : \"{0}\",", eventEntry.FormattedMessage);
+            writer.Write("\"FormattedMessage\" : \"{0}\",", JsonEncodedText.Encode(eventEntry.FormattedMessage ?? ""));
             writer.Write(FormatPayload(eventEntry));
             writer.Write("\"ActivityId\" : \"{0}\",", eventEntry.ActivityId);
             writer.Write("\"RelatedActivityId\" : \"{0}\",", eventEntry.RelatedActivityId);
@@ -48,7 +49,7 @@ namespace Core.Logging.Events
 
             for (var i = 0; i < entry.Payload.Count; i++)
             {
-                buffer.Append(string.Format("\"{0}\" : \"{1}\",", schema.Payload[i], entry.Payload[i]));
+                buffer.Append(string.Format("\"{0}\" : \"{1}\",", schema.Payload[i], JsonEncodedText.Encode($"{entry.Payload[i]}")));
             }
 
             return buffer.ToString();

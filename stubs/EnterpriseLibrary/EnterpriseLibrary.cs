@@ -1,12 +1,9 @@
 // Stand-in for Enterprise Library 6 and Semantic Logging 2, which NuGet lacks: the members Core.Logging calls.
 #pragma warning disable CS9113
-using System;
-using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
 using System.Diagnostics.Tracing;
 using System.Globalization;
-using System.IO;
 using System.Xml;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Logging.Configuration;
@@ -25,7 +22,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration
 
     public class ResourceDescriptionAttribute(Type resourceType, string resourceName) : Attribute;
 
-    // Reads the application's configuration file.
     public class SystemConfigurationSource
     {
         public object GetSection(string sectionName) => ConfigurationManager.GetSection(sectionName);
@@ -132,7 +128,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.SemanticLogging
     public record EventEntry(Guid ProviderId, int EventId, string FormattedMessage, IReadOnlyList<object> Payload, DateTimeOffset Timestamp,
         Guid ActivityId, Guid RelatedActivityId, EventSchema Schema, int ProcessId, int ThreadId)
     {
-        public string GetFormattedTimestamp(string format) => Timestamp.UtcDateTime.ToString(format, CultureInfo.InvariantCulture);
+        public string GetFormattedTimestamp(string format) => Timestamp.ToString(format, CultureInfo.InvariantCulture);
     }
 }
 
