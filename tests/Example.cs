@@ -30,7 +30,7 @@ namespace Core.Logging.Tests
         }
 
         public static EventEntry Event(string message) => new(Guid.NewGuid(), 1, message, [message], DateTimeOffset.Now, Guid.Empty, Guid.Empty,
-            new EventSchema("Example", EventKeywords.None, EventLevel.Informational, EventOpcode.Info, EventTask.None, 0, new[] { "message" }),
+            new EventSchema("Example", EventKeywords.None, EventLevel.Informational, EventOpcode.Info, EventTask.None, 0, ["message"]),
             Environment.ProcessId, Environment.CurrentManagedThreadId);
     }
 }
