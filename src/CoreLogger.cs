@@ -25,9 +25,8 @@ namespace Core.Logging
         public override void TraceData(TraceEventCache eventCache, string source, TraceEventType eventType, int id, object data)
         {
             
-            if (data is LogEntry)
+            if (data is LogEntry entry)
             {
-                LogEntry entry = (LogEntry)data;
                 using (var db = new LogEntities(_dBConnectionName))
                 {
                     db.Traces.Add(new Traces { Message = entry.Message });
@@ -52,9 +51,9 @@ namespace Core.Logging
             }
 
             TraceListenerData listener = traceListenerSettings.Get(0);
-            if (listener is RollingFlatFileTraceListenerData)
+            if (listener is RollingFlatFileTraceListenerData rollingFileListener)
             {
-                using System.IO.FileStream fs = System.IO.File.Open(((RollingFlatFileTraceListenerData)listener).FileName + "_custom.log", System.IO.FileMode.Append);
+                using System.IO.FileStream fs = System.IO.File.Open(rollingFileListener.FileName + "_custom.log", System.IO.FileMode.Append);
                 byte[] info = new byte[message.Length * sizeof(char)];
                 System.Buffer.BlockCopy(message.ToCharArray(), 0, info, 0, info.Length);
                 fs.Write(info, 0, info.Count());
