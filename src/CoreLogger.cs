@@ -5,7 +5,6 @@ using Microsoft.Practices.EnterpriseLibrary.Logging.TraceListeners;
 using System;
 using System.Data.Entity;
 using System.Diagnostics;
-using System.Linq;
 
 namespace Core.Logging
 {
@@ -56,7 +55,7 @@ namespace Core.Logging
                 using System.IO.FileStream fs = System.IO.File.Open(rollingFileListener.FileName + "_custom.log", System.IO.FileMode.Append);
                 byte[] info = new byte[message.Length * sizeof(char)];
                 System.Buffer.BlockCopy(message.ToCharArray(), 0, info, 0, info.Length);
-                fs.Write(info, 0, info.Count());
+                fs.Write(info, 0, info.Length);
                 fs.Close();
             }
         }
