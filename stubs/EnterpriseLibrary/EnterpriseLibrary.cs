@@ -40,11 +40,11 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
         public string Message { get; set; }
     }
 
-    public record LogWriter(LoggingSettings Settings);
+    public class LogWriter;
 
     public class LogWriterFactory(SystemConfigurationSource configurationSource)
     {
-        public LogWriter Create() => new(LoggingSettings.GetLoggingSettings(configurationSource));
+        public LogWriter Create() => new();
     }
 
     public static class Logger
