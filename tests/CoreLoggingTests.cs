@@ -38,7 +38,7 @@ namespace Core.Logging.Tests
             Assert.Equal("Development", json.GetProperty("Environment").GetString());
             Assert.Equal("Instance", json.GetProperty("InstanceName").GetString());
             Assert.Equal(1, json.GetProperty("EventId").GetInt32());
-            Assert.Contains("\"2000-01-01T00:00:00.000Z\"", writer.ToString());
+            Assert.Equal("2000-01-01T00:00:00.000Z", json.GetProperty("@timestamp").GetString());
             Assert.Equal("\"\\\n", json.GetProperty("message").GetString());
         }
     }
